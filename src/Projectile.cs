@@ -148,7 +148,7 @@ public class Projectile : PausableMonoBehaviour
 			// The switch is looked up again starting from t.parent, so this may resolve to a
 			// Switch higher up than the one found from t itself.
 			parentSwitch = t.parent.GetComponentInParent<Switch>();
-			if (parentSwitch.triggerType == Switch.TriggerType.RealSwitch || parentSwitch.triggerType == Switch.TriggerType.LeverArm)
+			if (parentSwitch.triggerType == Switch.TriggerType.Normal || parentSwitch.triggerType == Switch.TriggerType.LeverArm)
 			{
 				// Plain switches and lever arms only react to a projectile when they need no key.
 				if (parentSwitch.key == string.Empty && this.type != Projectile.ProjectileType.MagneticArrow && parentSwitch.IsSwitchable())
@@ -164,7 +164,7 @@ public class Projectile : PausableMonoBehaviour
 		}
 		else
 		{
-			WeightSwitch weightSwitch = base.GetComponentInParent<WeightSwitch>();
+			WeightSwitch weightSwitch = t.GetComponentInParent<WeightSwitch>();
 			if (weightSwitch != null)
 			{
 				UnityEngine.Debug.Log("!Switch!");

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using PartType=Link.PartType;
-using AttackType=Link.AttackType;
 
 public class StoryManager
 	: MonoBehaviour

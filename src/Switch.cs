@@ -55,7 +55,7 @@ public class Switch : Mechanics {
 	
 	public bool IsSwitchable(){
 		// A Once switch stays usable only until it is first turned on.
-		return ( type == Switch.SwitchType.Reversible || state == 0);
+		return ( type == SwitchType.Reversible || state == 0);
 	}
 	
 	protected override void UpdateInternState (int triggerValue) {
@@ -63,7 +63,7 @@ public class Switch : Mechanics {
 		// Only a powered trigger with value 1 changes state; Reversible toggles 0 and 1, Once
 		// stays at 1.
 		if(isPowered == 1 && triggerValue == 1){
-			if(type == Switch.SwitchType.Reversible){
+			if(type == SwitchType.Reversible){
 				state = 1 - state;
 			}else{
 				state = 1; // on

@@ -1,0 +1,65 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public abstract class Mechanics : MonoBehaviour {
+	public int state;
+	protected int isPowered;
+	public List<GameObject> inputs = new List<GameObject>();
+	public List<GameObject> outputs = new List<GameObject>();
+	public List<GameObject> gameObjects = new List<GameObject>();
+
+	// Powered when every input mechanism is on, or when there are no inputs.
+	protected virtual void CheckInputs () {
+		isPowered = 1;
+		foreach(GameObject input in inputs){
+			if(input.GetComponent<Mechanics>().state != 1){
+				isPowered = 0;
+			}
+		}
+	}
+
+	public void Switch () {
+		Trigger(1);
+	}
+
+	public void Trigger (int value) {
+		Run(value, "player");
+	}
+
+	// Sets the state from the inputs without a cutscene.
+	protected virtual void OnEnable () {
+		Run(0, "init");
+	}
+
+	void Run (int value, string origin) {
+		int oldState = state;
+		CheckInputs();
+		UpdateInternState(value);
+		ManageAnimations(origin);
+		if(state != oldState){
+			foreach(GameObject output in outputs){
+				output.GetComponent<Mechanics>().Run(0, origin);
+			}
+		}
+	}
+
+	public Camera GetCamera () {
+		return GetComponentInChildren<Camera>();
+	}
+
+	protected abstract void UpdateInternState (int triggerValue);
+
+	protected virtual void ManageAnimations (string origin) {
+	}
+
+	public virtual bool IsActionnable () {
+		return false;
+	}
+
+	public virtual void Action () {
+	}
+
+	public virtual string GetActionNameKey () {
+		return string.Empty;
+	}
+}

@@ -1,0 +1,4 @@
+public class MenuSaveData {
+	public enum Menu { Map, Inventory }
+	public Menu linkCurrentMenu;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NPC : MonoBehaviour {
+	public Quaternion orientation;
+
+	public void ReInitOrientation () {
+		orientation = transform.rotation;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//Marks the sky settings of a zone (read by DayManager).
+public class SkyPreset : MonoBehaviour
+{
+}
