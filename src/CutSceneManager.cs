@@ -11,10 +11,7 @@ public class CutSceneManager : MonoBehaviour
 	public static CutSceneManager
 	Get()
 	{
-		GameObject manager = GameObject.FindGameObjectWithTag ("CutSceneManager");
-		if (manager == null)
-			manager = (GameObject)Instantiate (Resources.Load ("Prefabs/Utils/Managers/cutSceneManager"));
-		return manager.GetComponent<CutSceneManager> ();
+		return Utils.GetManager<CutSceneManager> ("CutSceneManager", "Prefabs/Utils/Managers/cutSceneManager");
 	}
 
 	public void

@@ -10,10 +10,7 @@ public class DayManager : MonoBehaviour
 	public static DayManager
 	Get()
 	{
-		GameObject manager = GameObject.FindGameObjectWithTag ("DayManager");
-		if (manager == null)
-			manager = (GameObject)Instantiate (Resources.Load ("Prefabs/Utils/Managers/dayManager"));
-		return manager.GetComponent<DayManager> ();
+		return Utils.GetManager<DayManager> ("DayManager", "Prefabs/Utils/Managers/dayManager");
 	}
 
 	public void

@@ -16,10 +16,7 @@ public class DialogPlayer : MonoBehaviour
 	public static DialogPlayer
 	Get()
 	{
-		GameObject manager = GameObject.FindGameObjectWithTag ("DialogPlayer");
-		if (manager == null)
-			manager = (GameObject)Instantiate (Resources.Load ("Prefabs/Utils/Managers/dialogPlayer"));
-		return manager.GetComponent<DialogPlayer> ();
+		return Utils.GetManager<DialogPlayer> ("DialogPlayer", "Prefabs/Utils/Managers/dialogPlayer");
 	}
 
 	public void

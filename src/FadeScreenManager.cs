@@ -11,10 +11,7 @@ public class FadeScreenManager : MonoBehaviour
 	public static FadeScreenManager
 	Get()
 	{
-		GameObject manager = GameObject.FindGameObjectWithTag ("FadeScreenManager");
-		if (manager == null)
-			manager = (GameObject)Instantiate (Resources.Load ("Prefabs/Utils/Managers/fadeScreenManager"));
-		return manager.GetComponent<FadeScreenManager> ();
+		return Utils.GetManager<FadeScreenManager> ("FadeScreenManager", "Prefabs/Utils/Managers/fadeScreenManager");
 	}
 
 	public float

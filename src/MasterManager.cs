@@ -56,10 +56,7 @@ public class MasterManager : MonoBehaviour {
 	}
 
 	public static MasterManager Get () {
-		GameObject manager = GameObject.FindGameObjectWithTag("MasterManager");
-		if(manager == null)
-			manager = (GameObject)Instantiate(Resources.Load("Prefabs/Utils/Managers/masterManager"));
-		return manager.GetComponent<MasterManager>();
+		return Utils.GetManager<MasterManager>("MasterManager", "Prefabs/Utils/Managers/masterManager");
 	}
 
 	// Called after a level load, when the hero or the camera may be new objects.

@@ -10,10 +10,7 @@ public class MusicManager : MonoBehaviour
 	public static MusicManager
 	Get()
 	{
-		GameObject manager = GameObject.FindGameObjectWithTag ("MusicManager");
-		if (manager == null)
-			manager = (GameObject)Instantiate (Resources.Load ("Prefabs/Utils/Managers/musicManager"));
-		return manager.GetComponent<MusicManager> ();
+		return Utils.GetManager<MusicManager> ("MusicManager", "Prefabs/Utils/Managers/musicManager");
 	}
 
 	public void

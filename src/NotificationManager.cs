@@ -17,10 +17,7 @@ public class NotificationManager : MonoBehaviour
 	public static NotificationManager
 	Get()
 	{
-		GameObject manager = GameObject.FindGameObjectWithTag ("NotificationManager");
-		if (manager == null)
-			manager = (GameObject)Instantiate (Resources.Load ("Prefabs/Utils/Managers/notificationManager"));
-		return manager.GetComponent<NotificationManager> ();
+		return Utils.GetManager<NotificationManager> ("NotificationManager", "Prefabs/Utils/Managers/notificationManager");
 	}
 
 	public void

@@ -8,10 +8,7 @@ public class PathFindingManager : MonoBehaviour
 	public static PathFindingManager
 	Get()
 	{
-		GameObject manager = GameObject.FindGameObjectWithTag ("PathFindingManager");
-		if (manager == null)
-			manager = (GameObject)Instantiate (Resources.Load ("Prefabs/Utils/Managers/pathFindingManager"));
-		return manager.GetComponent<PathFindingManager> ();
+		return Utils.GetManager<PathFindingManager> ("PathFindingManager", "Prefabs/Utils/Managers/pathFindingManager");
 	}
 
 	public void

@@ -56,6 +56,14 @@ public static class Utils {
 		return GameObject.Find(GetCurrentLevel() + "/needsMap") != null;
 	}
 
+	// The tagged manager, or a new one from its prefab, as StoryManager.Get() does.
+	public static T GetManager<T> (string tag, string prefab) where T : Component {
+		GameObject manager = GameObject.FindGameObjectWithTag(tag);
+		if(manager == null)
+			manager = (GameObject)Object.Instantiate(Resources.Load(prefab));
+		return manager.GetComponent<T>();
+	}
+
 	public static GameObject GetMainCamera () {
 		return GameObject.FindGameObjectWithTag("MainCamera");
 	}
