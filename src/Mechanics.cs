@@ -26,9 +26,12 @@ public abstract class Mechanics : MonoBehaviour {
 		Run(value, "player");
 	}
 
-	// Sets the state from the inputs without a cutscene.
+	// Sets the state from the inputs without a cutscene. A bomb switch is left out: it turns on at any
+	// trigger (BombSwitch.cs), and only a bomb may turn it on.
 	protected virtual void OnEnable () {
-		Run(0, "init");
+		if(!(this is BombSwitch)){
+			Run(0, "init");
+		}
 	}
 
 	void Run (int value, string origin) {
