@@ -69,10 +69,13 @@ public class ProjectileTests
 		Ia g = Scene.Guard(Z(3, 0)), g2 = Scene.Guard(Z(9, 0));
 		BombSwitch s = MechanismTests.M<BombSwitch>(2), s2 = MechanismTests.M<BombSwitch>(8);
 		s.tag = s2.tag = "Switch";
+		GameObject b = Scene.Box("b", Z(-3, 0), Vector3.one, false, 11);
+		b.tag = "Breakable";
+		b.AddComponent<Breakable>().life = 5;
 		Assert.Equal(0, s.state);
 		P(Projectile.ProjectileType.Bomb, Vector3.up, Vector3.down * 10);
 		Scene.Run(0.5f);
-		Assert.True(g.state == Ia.State.Sleep && g2.life == 5 && s.state == 1 && s2.state == 0 && Echo().radius == 50);
+		Assert.True(g.state == Ia.State.Sleep && g2.life == 5 && s.state == 1 && s2.state == 0 && Echo().radius == 50 && !b);
 	}
 
 	[Fact]
