@@ -4,14 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+	public enum ShadowCastingMode { Off, On }
 }
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Nothing = 4 }
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { ScaleToFit }
 
 	public class Camera : Behaviour
 	{
@@ -21,8 +21,6 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
 		public int cullingMask = -1;
-		public Shader replacementShader;
-		public string replacementTag;
 		public List<string> renders = new List<string>();
 
 		public static Camera main
@@ -39,11 +37,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetReplacementShader(Shader shader, string tag)
-		{
-			replacementShader = shader;
-			replacementTag = tag;
-		}
+		public void SetReplacementShader(Shader shader, string tag) { }
 
 		public void RenderWithShader(Shader shader, string tag) { renders.Add(tag); }
 	}
@@ -105,7 +99,6 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		static Dictionary<string, int> ids = new Dictionary<string, int>();
-		internal static Dictionary<int, Color> globals = new Dictionary<int, Color>();
 
 		public static int PropertyToID(string name)
 		{
@@ -114,7 +107,7 @@ namespace UnityEngine
 			return id;
 		}
 
-		public static void SetGlobalColor(int id, Color c) { globals[id] = c; }
+		public static void SetGlobalColor(int id, Color c) { }
 	}
 
 	public class Material : Object
@@ -146,22 +139,14 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		static Texture2D black, white;
+		static Texture2D black;
 
 		public static Texture2D blackTexture { get { return black ?? (black = new Texture2D { name = "black" }); } }
-		public static Texture2D whiteTexture { get { return white ?? (white = new Texture2D { name = "white" }); } }
 	}
 
 	public class RenderTexture : Texture
 	{
-		public int width, height, depth;
-
-		public RenderTexture(int width, int height, int depth)
-		{
-			this.width = width;
-			this.height = height;
-			this.depth = depth;
-		}
+		public RenderTexture(int width, int height, int depth) { }
 	}
 
 	public class ParticleSystem : Component
@@ -177,7 +162,6 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		public string name;
 		public bool enabled;
 		public float weight, normalizedTime, speed = 1, length = 1;
 	}
@@ -194,7 +178,7 @@ namespace UnityEngine
 			get
 			{
 				if (!states.TryGetValue(name, out AnimationState s))
-					states[name] = s = new AnimationState { name = name };
+					states[name] = s = new AnimationState();
 				return s;
 			}
 		}
@@ -207,7 +191,6 @@ namespace UnityEngine
 			return name != null;
 		}
 
-		public bool IsPlaying(string name) { return name != null && lastPlayed == name; }
 		public void Sample() { sampleCount++; }
 	}
 
@@ -218,21 +201,13 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
 		public bool isPlaying;
-		public int playCount;
 
-		public void Play()
-		{
-			isPlaying = true;
-			playCount++;
-		}
+		public void Play() { isPlaying = true; }
 
 		public void Stop() { isPlaying = false; }
 	}
 
-	public class GUIStyle
-	{
-		public string name = "";
-	}
+	public class GUIStyle { }
 
 	public class GUISkin : Object
 	{
@@ -242,9 +217,7 @@ namespace UnityEngine
 	public class GuiRecord
 	{
 		public Rect rect;
-		public string text, kind;
-
-		public override string ToString() { return kind + " " + rect + " " + text; }
+		public string text;
 	}
 
 	public static class GUI
@@ -256,16 +229,16 @@ namespace UnityEngine
 		public static int depth { get; set; }
 		public static Color color { get; set; } = Color.white;
 
-		static void Add(Rect r, string text, string kind) { records.Add(new GuiRecord { rect = r, text = text, kind = kind }); }
+		static void Add(Rect r, string text) { records.Add(new GuiRecord { rect = r, text = text }); }
 
-		public static void Label(Rect position, string text) { Add(position, text, "Label"); }
-		public static void Label(Rect position, string text, GUIStyle style) { Add(position, text, "Label"); }
-		public static void DrawTexture(Rect position, Texture image) { Add(position, null, "Texture"); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Add(position, null, "Texture"); }
+		public static void Label(Rect position, string text) { Add(position, text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Add(position, text); }
+		public static void DrawTexture(Rect position, Texture image) { Add(position, null); }
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Add(position, null); }
 
 		public static bool Button(Rect position, string text)
 		{
-			Add(position, text, "Button");
+			Add(position, text);
 			if (click == null || !position.Contains(click.Value))
 				return false;
 			click = null;

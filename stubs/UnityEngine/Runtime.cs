@@ -24,7 +24,6 @@ namespace UnityEngine
 
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0; }
 		public static bool GetButtonDown(string buttonName) { return pressed.Contains(buttonName); }
-		public static bool GetButton(string buttonName) { return pressed.Contains(buttonName); }
 	}
 
 	public static class Screen
@@ -36,7 +35,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
@@ -49,8 +47,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { return prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
 		public static void SetString(string key, string value) { prefs[key] = value; }
 		public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteAll() { prefs.Clear(); }
 		public static void Save() { }
 	}
 
