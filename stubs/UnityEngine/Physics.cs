@@ -216,27 +216,20 @@ namespace UnityEngine
 				g.transform.position += rb.velocity * dt;
 			}
 			List<Collider> all = Live(AllLayers);
-			Bounds[] box = all.Select(c => c.bounds).ToArray();
 			Rigidbody[] body = all.Select(c => c.attachedRigidbody).ToArray();
 			List<(Collider, Collider)> nowT = new List<(Collider, Collider)>(), nowC = new List<(Collider, Collider)>();
-			// sweep along x for candidate pairs, then handle them in creation order
-			int[] order = Enumerable.Range(0, all.Count).OrderBy(i => box[i].min.x).ToArray();
-			List<(int, int)> pairs = new List<(int, int)>();
-			for (int oi = 0; oi < order.Length; oi++)
-				for (int oj = oi + 1; oj < order.Length && box[order[oj]].min.x <= box[order[oi]].max.x; oj++)
-					pairs.Add((Math.Min(order[oi], order[oj]), Math.Max(order[oi], order[oj])));
-			pairs.Sort();
-			foreach ((int i, int j) in pairs)
-			{
-				Collider a = all[i], b = all[j];
-				Rigidbody ra = body[i], rb = body[j];
-				if (!Boxes(box[i], box[j]) || a.go == b.go || (ra != null && ra == rb) || !Overlap(a, b))
-					continue;
-				if (a.isTrigger || b.isTrigger)
-					nowT.Add((a, b));
-				else if (ra != null || rb != null)
-					nowC.Add((a, b));
-			}
+			for (int i = 0; i < all.Count; i++)
+				for (int j = i + 1; j < all.Count; j++)
+				{
+					Collider a = all[i], b = all[j];
+					Rigidbody ra = body[i], rb = body[j];
+					if (a.go == b.go || (ra != null && ra == rb) || !Overlap(a, b))
+						continue;
+					if (a.isTrigger || b.isTrigger)
+						nowT.Add((a, b));
+					else if (ra != null || rb != null)
+						nowC.Add((a, b));
+				}
 			HashSet<(Collider, Collider)> was = new HashSet<(Collider, Collider)>(triggers), touched = new HashSet<(Collider, Collider)>(contacts), now = new HashSet<(Collider, Collider)>(nowT);
 			foreach ((Collider a, Collider b) p in nowT)
 				Notify(p.a, p.b, was.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter", false);
