@@ -442,14 +442,6 @@ namespace UnityEngine
 				g.tag = v.GetString();
 			if (e.TryGetProperty("layer", out v))
 				g.layer = v.GetInt32();
-			if (e.TryGetProperty("active", out v))
-				g.active = v.GetBoolean();
-			if (e.TryGetProperty("position", out v))
-				g.transform.localPosition = (Vector3)Convert(v, typeof(Vector3));
-			if (e.TryGetProperty("rotation", out v))
-				g.transform.localRotation = (Quaternion)Convert(v, typeof(Quaternion));
-			if (e.TryGetProperty("scale", out v))
-				g.transform.localScale = (Vector3)Convert(v, typeof(Vector3));
 			if (e.TryGetProperty("components", out v))
 				foreach (JsonProperty p in v.EnumerateObject())
 				{
@@ -468,28 +460,17 @@ namespace UnityEngine
 		// Engine types, then game types (the game assembly may not be loaded yet).
 		static Type FindType(string name)
 		{
-			return typeof(Object).Assembly.GetType("UnityEngine." + name) ?? Type.GetType(name + ", Assembly-CSharp")
-				?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+			return typeof(Object).Assembly.GetType("UnityEngine." + name) ?? Type.GetType(name + ", Assembly-CSharp");
 		}
 
 		static void SetMembers(object target, JsonElement e)
 		{
 			foreach (JsonProperty p in e.EnumerateObject())
 			{
-				FieldInfo f = null;
-				PropertyInfo pi = null;
-				for (Type t = target.GetType(); t != null && f == null && pi == null; t = t.BaseType)
-				{
-					BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-					f = t.GetField(p.Name, flags);
-					pi = f == null ? t.GetProperty(p.Name, flags) : null;
-				}
-				if (f != null)
-					f.SetValue(target, Convert(p.Value, f.FieldType));
-				else if (pi != null && pi.CanWrite)
-					pi.SetValue(target, Convert(p.Value, pi.PropertyType));
-				else
-					throw new ArgumentException("No member " + p.Name + " on " + target.GetType().Name);
+				FieldInfo f = target.GetType().GetField(p.Name);
+				if (f == null)
+					throw new ArgumentException("No field " + p.Name + " on " + target.GetType().Name);
+				f.SetValue(target, Convert(p.Value, f.FieldType));
 			}
 		}
 
@@ -498,49 +479,15 @@ namespace UnityEngine
 			switch (v.ValueKind)
 			{
 				case JsonValueKind.Number:
-					if (type.IsEnum)
-						return Enum.ToObject(type, v.GetInt32());
 					return System.Convert.ChangeType(v.GetDouble(), type, System.Globalization.CultureInfo.InvariantCulture);
 				case JsonValueKind.True:
 				case JsonValueKind.False:
 					return v.GetBoolean();
-				case JsonValueKind.Null:
-					return null;
 				case JsonValueKind.String:
-					string s = v.GetString();
-					if (type == typeof(string))
-						return s;
-					if (type.IsEnum)
-						return Enum.Parse(type, s);
-					object o = Activator.CreateInstance(type, true);
-					type.GetProperty("name")?.SetValue(o, s);
-					type.GetField("name")?.SetValue(o, s);
-					return o;
-				case JsonValueKind.Object:
-					object x = Activator.CreateInstance(type, true);
-					SetMembers(x, v);
-					return x;
+					return v.GetString();
 			}
-			float[] n = v.EnumerateArray().Select(a => a.ValueKind == JsonValueKind.Number ? a.GetSingle() : 0f).ToArray();
-			if (type == typeof(Vector3))
-				return new Vector3(n[0], n[1], n[2]);
-			if (type == typeof(Quaternion))
-				return Quaternion.Euler(n[0], n[1], n[2]);
-			if (type == typeof(Color))
-				return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
-			Type el = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-			List<JsonElement> items = v.EnumerateArray().ToList();
-			if (type.IsArray)
-			{
-				Array arr = Array.CreateInstance(el, items.Count);
-				for (int i = 0; i < items.Count; i++)
-					arr.SetValue(Convert(items[i], el), i);
-				return arr;
-			}
-			IList list = (IList)Activator.CreateInstance(type);
-			foreach (JsonElement i in items)
-				list.Add(Convert(i, el));
-			return list;
+			float[] n = v.EnumerateArray().Select(a => a.GetSingle()).ToArray();
+			return new Vector3(n[0], n[1], n[2]);
 		}
 	}
 }
