@@ -32,6 +32,9 @@ public static class Program
 			spawn.transform.parent = new GameObject("thiefGuildTutorial000").transform;
 			spawn.transform.position = new Vector3(2, 0, 3);
 		});
+		// StoryManager adds these two to every level.
+		Engine.AddScene("loadingZones", () => { });
+		Engine.AddScene("linkMenu", () => { });
 
 		Application.LoadLevel(0);
 		Engine.Step();

@@ -34,14 +34,15 @@ public abstract class Mechanics : MonoBehaviour {
 		}
 	}
 
-	void Run (int value, string origin) {
+	// An output whose state does not change stays silent; the player's own trigger keeps its origin.
+	void Run (int value, string origin, bool chained = false) {
 		int oldState = state;
 		CheckInputs();
 		UpdateInternState(value);
-		ManageAnimations(origin);
+		ManageAnimations(chained && state == oldState ? "input" : origin);
 		if(state != oldState){
 			foreach(GameObject output in outputs){
-				output.GetComponent<Mechanics>().Run(0, origin);
+				output.GetComponent<Mechanics>().Run(0, origin, true);
 			}
 		}
 	}

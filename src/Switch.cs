@@ -175,7 +175,7 @@ public class Switch : Mechanics {
 		
 		 // The same clip is played backwards from its end to turn off and forwards from its start
 		 // to turn on, at half speed over 3 s.
-		 if (state == 1) {
+		 if (state == 0) {
 			anim["magneticSwitch_001_on"].normalizedTime = 1f;
 			anim["magneticSwitch_001_on"].speed = -0.5f;	
 		} else {

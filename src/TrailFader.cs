@@ -6,6 +6,8 @@ public class TrailFader : MonoBehaviour
 	
 	private Material mat;
 	
+	private float startAlpha;
+	
 	public bool alphaPostMultiply;
 	
 	public bool temporaryTrail;
@@ -14,6 +16,7 @@ public class TrailFader : MonoBehaviour
 	{
 		this.fade = 1f;
 		this.mat = base.GetComponent<TrailRenderer>().material;
+		this.startAlpha = this.mat.GetColor("_TintColor").a;
 	}
 
 	private void Update()
@@ -37,9 +40,8 @@ public class TrailFader : MonoBehaviour
 		float alpha = this.fade;
 		if (this.alphaPostMultiply)
 		{
-			// With post-multiply the alpha read back already holds the previous fade, so the fade
-			// compounds from frame to frame.
-			alpha *= color.a;
+			// With post-multiply the fade scales the material's own alpha as it was at Start.
+			alpha *= this.startAlpha;
 		}
 		this.mat.SetColor("_TintColor", new Color(color.r, color.g, color.b, alpha));
 	}

@@ -75,6 +75,8 @@ public class TutorialManager : MonoBehaviour
 		else if (SaveData.story.ContainsKey ("tutorialSlingshotToDo") && 
 				!SaveData.story.ContainsKey ("tutorialSlingshotDone"))
 			tutorialState = TutorialState.Slingshot;
+		else
+			tutorialState = TutorialState.SimpleTalk;
 
 		// Dialog actions flow into Callback, which moves the instructor or wakes bob.
 		MasterManager.dialogPlayer.SetCallback (Callback);

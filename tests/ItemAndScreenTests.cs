@@ -244,12 +244,15 @@ public class ItemAndScreenTests
 		Scene.Hero(Vector3.zero);
 		GameObject t = new GameObject { tag = "Teleport" };
 		t.transform.position = Vector3.right * 5;
-		TrailRenderer r = new GameObject().AddComponent<TrailRenderer>();
+		TrailRenderer r = new GameObject().AddComponent<TrailRenderer>(), p = new GameObject().AddComponent<TrailRenderer>();
 		r.gameObject.AddComponent<TrailFader>();
+		p.material.SetColor("_TintColor", new Color(1, 1, 1, .5f));
+		p.gameObject.AddComponent<TrailFader>().alphaPostMultiply = true;
 		Scene.Run(.1f);
 		Assert.Equal(.5f, r.material.GetColor("_TintColor").a, 3);
 		t.transform.position = Vector3.right * 100;
 		Scene.Run(1);
 		Assert.InRange(r.material.GetColor("_TintColor").a, .51f, .6f);
+		Assert.InRange(p.material.GetColor("_TintColor").a, .255f, .3f);
 	}
 }

@@ -39,7 +39,7 @@ public class MechanismTests
 			L(a, b);
 			l = M<Switch>(4);
 			l.triggerType = Switch.TriggerType.LeverArm;
-			l.inputs.Add(a.gameObject);
+			L(a, l);
 			s = M<Switch>(6);
 			s.triggerType = Switch.TriggerType.SimpleAnim;
 			u = M<Switch>(20);
@@ -54,14 +54,12 @@ public class MechanismTests
 		Assert.False(l.IsActionnable());
 		a.Switch();
 		Assert.True(a.state == 1 && Cs.IsMiniPlaying() && GameObject.Find("snd(Clone)"));
+		Assert.Equal("leverArmSwitch_002_lever", Anim(l));
 		b.Switch();
 		b.Switch();
 		Assert.True(b.state == 1 && !b.IsActionnable());
 		Scene.Run(3.1f);
 		Assert.False(Cs.IsMiniPlaying());
-		l.gameObject.SetActive(false);
-		l.gameObject.SetActive(true);
-		Assert.Equal("leverArmSwitch_002_lever", Anim(l));
 		Assert.True(l.IsActionnable());
 		l.Switch();
 		Assert.True(l.state == 1 && Anim(l) == "leverArmSwitch_003_switch");
@@ -78,7 +76,7 @@ public class MechanismTests
 		Assert.Equal(0, u.state);
 	}
 
-	// a off, b on: w needs both; w2 behind b snaps open silently
+	// a off, b on: w needs both, and a half-powered w plays nothing; w2 behind b snaps open silently
 	[Fact]
 	public void BridgeOpensWhenAllInputsOn()
 	{
@@ -90,6 +88,7 @@ public class MechanismTests
 			a = M<Switch>();
 			a.type = Switch.SwitchType.Reversible;
 			b = M<Switch>(2);
+			b.type = a.type;
 			b.state = 1;
 			w = M<WoodBridge>(4, true);
 			L(a, w);
@@ -99,8 +98,10 @@ public class MechanismTests
 		});
 		Assert.True(w2.state == 1 && w.state == 0 && !Cs.IsMiniPlaying());
 		b.Switch();
-		Assert.False(Cs.IsMiniPlaying());
 		a.Switch();
+		Scene.Run(0.6f);
+		Assert.False(w.state == 1 || Cs.IsMiniPlaying() || Anim(w) != null);
+		b.Switch();
 		Assert.True(w.state == 1 && Cs.IsMiniPlaying());
 		Scene.Run(0.6f);
 		Assert.Equal("clip", Anim(w));

@@ -116,6 +116,9 @@ public class ProjectileTests
 		Assert.True(!Spent(a) && Spent(b) && Echo().radius == 10);
 		Scene.Run(0.5f);
 		Assert.True(Spent(a) && s.state == 1 && s2.state == 0);
+		Scene.Run(0.5f);
+		AnimationState on = s.GetComponentInChildren<Animation>()["magneticSwitch_001_on"];
+		Assert.True(on.normalizedTime == 0 && on.speed > 0);
 	}
 
 	[Fact]

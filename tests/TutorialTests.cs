@@ -47,6 +47,8 @@ public class TutorialTests
 		cam.transform.rotation = Quaternion.identity;
 		Assert.False(Says("kept me", 1.5f));
 		Assert.True(Says("kept me", .7f));
+		Guild("tutorial1", "tutorial2", "tutorial3", "tutorial4");
+		Assert.True(hero.GetComponent<MainCharacterControl>().enableMove);
 	}
 
 	[Fact]
