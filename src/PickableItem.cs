@@ -27,9 +27,14 @@ public class PickableItem : MonoBehaviour {
 		if(dialogKey != string.Empty){
 			MasterManager.dialogPlayer.Play(dialogKey);
 		}
-		// SetMesh moves the mesh child under the taken item, so it outlives this object.
-		GameObject takenItem = Utils.Instantiate("Prefabs/Utils/takenItem", player.transform.position, Quaternion.identity);
-		takenItem.GetComponent<TakenItem>().SetMesh(GetComponentInChildren<MeshRenderer>().gameObject, scaleTaken, dialogKey);
+		// SetMesh and SetSkinnedMesh move the mesh child under the taken item, so it outlives this object.
+		TakenItem takenItem = Utils.Instantiate("Prefabs/Utils/takenItem", player.transform.position, Quaternion.identity).GetComponent<TakenItem>();
+		SkinnedMeshRenderer skinned = GetComponentInChildren<SkinnedMeshRenderer>();
+		if(skinned != null){
+			takenItem.SetSkinnedMesh(skinned.gameObject, scaleTaken, dialogKey);
+		}else{
+			takenItem.SetMesh(GetComponentInChildren<MeshRenderer>().gameObject, scaleTaken, dialogKey);
+		}
 		Destroy(gameObject);
 	}
 }

@@ -88,14 +88,17 @@ public class ItemAndScreenTests
 		return t;
 	}
 
-	// Looks, sees the dialog line, ends the dialog.
+	// Acts beside the text, sees the dialog line, ends the dialog.
 	static void Look(Text t, string line)
 	{
-		t.Look();
+		Collider c = t.gameObject.AddComponent<BoxCollider>();
+		Engine.Press("Act");
 		Scene.Run(.1f);
 		Assert.True(Scene.Shows(line));
 		Engine.Press("Act");
 		Scene.Run(.1f);
+		Assert.False(MasterManager.dialogPlayer.IsPlaying());
+		c.enabled = false;
 	}
 
 	[Fact]
@@ -117,7 +120,20 @@ public class ItemAndScreenTests
 	public void TextFindsNothingInHere()
 	{
 		Scene.Reset();
-		Scene.Hero(Vector3.zero);
+		_ = MasterManager.dialogPlayer;
+		MainCharacterControl c = Scene.Hero(Vector3.zero).GetComponent<MainCharacterControl>();
+		Text far = T("far", "");
+		far.textName = "tuto020";
+		far.gameObject.AddComponent<BoxCollider>();
+		c.enableAct = false;
+		foreach (int x in new[] { 0, 3 })
+		{
+			far.transform.position = Vector3.right * x;
+			Engine.Press("Act");
+			Scene.Run(.1f);
+			Assert.False(MasterManager.dialogPlayer.IsPlaying());
+			c.enableAct = true;
+		}
 		Look(T("a", ""), "nothing in here");
 		Look(T("b", "coconut", "d"), "nothing in here");
 		Look(T("c", "nope"), "nothing in here");
@@ -148,6 +164,13 @@ public class ItemAndScreenTests
 		Scene.Run(2);
 		Assert.False(t);
 		Assert.False(MasterManager.cutSceneManager.IsMiniPlaying());
+		GameObject i = new GameObject("item"), s = new GameObject("skin");
+		s.transform.parent = i.transform;
+		s.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
+		i.AddComponent<SphereCollider>().isTrigger = true;
+		i.AddComponent<PickableItem>().transform.position = Vector3.right * 3;
+		Scene.Run(.1f);
+		Assert.Equal("scalable", s.transform.parent.name);
 	}
 
 	[Fact]

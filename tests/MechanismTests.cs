@@ -29,16 +29,18 @@ public class MechanismTests
 	public void SwitchesByType()
 	{
 		Scene.Reset();
-		Switch a = null, b = null, l = null, s = null, u = null;
+		Switch a = null, b = null, l = null, s = null, u = null, v = null;
 		Engine.Build(() =>
 		{
+			v = M<Switch>(10);
 			a = M<Switch>(0, true);
 			a.type = Switch.SwitchType.Reversible;
 			a.sound = new GameObject("snd");
 			b = M<Switch>(2);
 			L(a, b);
 			l = M<Switch>(4);
-			l.triggerType = Switch.TriggerType.LeverArm;
+			l.triggerType = v.triggerType = Switch.TriggerType.LeverArm;
+			v.GetComponentInChildren<Animation>().gameObject.AddComponent<BoxCollider>();
 			L(a, l);
 			s = M<Switch>(6);
 			s.triggerType = Switch.TriggerType.SimpleAnim;
@@ -68,7 +70,11 @@ public class MechanismTests
 		Assert.True(Anim(s) == "clip" && Cs.IsMiniPlaying());
 		a.Switch();
 		Assert.Equal(0, a.state);
-		GameObject h = Scene.Hero(new Vector3(20, -0.5f, 0));
+		GameObject h = Scene.Hero(new Vector3(10, -0.5f, 0));
+		Engine.Press("Act");
+		Scene.Run(0.1f);
+		Assert.Equal(1, v.state);
+		h.transform.position = new Vector3(20, -0.5f, 0);
 		Scene.Run(0.1f);
 		Assert.Equal(1, u.state);
 		h.transform.position = Vector3.one * 50;

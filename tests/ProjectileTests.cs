@@ -36,7 +36,10 @@ public class ProjectileTests
 		Switch n = MechanismTests.M<Switch>(12);
 		n.GetComponentInChildren<Animation>().gameObject.AddComponent<BoxCollider>().center = Z(0);
 		P(Projectile.ProjectileType.Stone, Z(12, 0), F);
-		P(Projectile.ProjectileType.Stone, Z(0, 0), F);
+		Scene.Hero(Vector3.zero);
+		_ = MasterManager.mainCamera;
+		Scene.Run(0);
+		Engine.Press("Fire1");
 		P(Projectile.ProjectileType.Stone, Z(5, 0), F);
 		Projectile o = P(Projectile.ProjectileType.PhysicsOnly, Z(9, 0), F);
 		Scene.Run(0.5f);

@@ -6,7 +6,7 @@ public class TutorialTests
 	static GameObject cam, master, hero;
 	static Ia bob;
 
-	// Camera at the origin looking along z at the instructor; Bob aside; hero between.
+	// The camera behind the hero looking along z at the instructor; Bob aside.
 	static void Guild(params string[] keys)
 	{
 		Scene.Reset();
@@ -42,9 +42,11 @@ public class TutorialTests
 		Assert.False(c.enableMove || c.enableJump || c.enableAct);
 		Assert.False(master.transform.Find("trigger").gameObject.activeSelf);
 		Assert.False(Says("kept me", 1.5f));
-		cam.transform.rotation = Quaternion.Euler(0, 90, 0);
-		Scene.Run(.1f);
-		cam.transform.rotation = Quaternion.identity;
+		Engine.SetAxis("Mouse X", 18);
+		Scene.Run(0);
+		Engine.SetAxis("Mouse X", -18);
+		Scene.Run(0);
+		Engine.SetAxis("Mouse X", 0);
 		Assert.False(Says("kept me", 1.5f));
 		Assert.True(Says("kept me", .7f));
 		Guild("tutorial1", "tutorial2", "tutorial3", "tutorial4");
@@ -59,6 +61,7 @@ public class TutorialTests
 		MainCharacterControl c = hero.GetComponent<MainCharacterControl>();
 		Assert.False(c.enableJump || c.enableAct);
 		Assert.False(Says("Well run"));
+		Assert.True(cam.transform.position == hero.transform.position + new Vector3(0, 2, -4) && hero.transform.position.z > 3.3f);
 		Assert.True(Says("Well run", 2));
 		Guild("tutorial1", "tutorial2", "tutorial3");
 		Assert.False(Says("Nice climb"));
@@ -71,7 +74,7 @@ public class TutorialTests
 	{
 		Guild("tutorial1", "tutorial2");
 		Assert.False(Says("lost sight", .5f));
-		cam.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Engine.SetAxis("Mouse X", 18);
 		Assert.True(Says("lost sight"));
 	}
 
