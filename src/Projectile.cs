@@ -145,9 +145,8 @@ public class Projectile : PausableMonoBehaviour
 		if (parentSwitch != null)
 		{
 			UnityEngine.Debug.Log("!Switch!");
-			// The switch is looked up again starting from t.parent, so this may resolve to a
-			// Switch higher up than the one found from t itself.
-			parentSwitch = t.parent.GetComponentInParent<Switch>();
+			// The switch is looked up again from t itself, so a Switch on the hit object counts.
+			parentSwitch = t.GetComponentInParent<Switch>();
 			if (parentSwitch.triggerType == Switch.TriggerType.Normal || parentSwitch.triggerType == Switch.TriggerType.LeverArm)
 			{
 				// Plain switches and lever arms only react to a projectile when they need no key.

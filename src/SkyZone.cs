@@ -20,6 +20,7 @@ public class SkyZone : MonoBehaviour
 	{
 		if (c.name == "heroCollider")
 		{
+			this.player = Utils.GetPlayer(c.gameObject);
 			DayManager.Get().SetLocalSkyPresetParams(this.skyPresetGameObject.GetComponent<SkyPreset>());
 			DayManager.Get().localSkyBlend = 0f;
 		}

@@ -35,7 +35,10 @@ public class ProjectileTests
 		b.AddComponent<Breakable>();
 		Switch n = MechanismTests.M<Switch>(12);
 		n.GetComponentInChildren<Animation>().gameObject.AddComponent<BoxCollider>().center = Z(0);
+		Switch n2 = MechanismTests.M<Switch>(14);
+		n2.gameObject.AddComponent<BoxCollider>().center = Z(0);
 		P(Projectile.ProjectileType.Stone, Z(12, 0), F);
+		P(Projectile.ProjectileType.Stone, Z(14, 0), F);
 		Scene.Hero(Vector3.zero);
 		_ = MasterManager.mainCamera;
 		Scene.Run(0);
@@ -44,7 +47,7 @@ public class ProjectileTests
 		Projectile o = P(Projectile.ProjectileType.PhysicsOnly, Z(9, 0), F);
 		Scene.Run(0.5f);
 		Assert.True(g.state == Ia.State.Track && g.life == 5 && g.GetComponent<Rigidbody>().velocity.z > 2);
-		Assert.True(b == null && n.state == 1 && !Spent(o) && g2.life == 5);
+		Assert.True(b == null && n.state == 1 && n2.state == 1 && !Spent(o) && g2.life == 5);
 	}
 
 	[Fact]

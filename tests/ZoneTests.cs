@@ -5,13 +5,16 @@ public class ZoneTests
 {
 	static GameObject h;
 
-	// A trigger zone at the origin, the hero 50 away.
+	// A trigger zone at the origin, the hero 50 away, spawned after the first zone has started.
 	static T Zone<T>(System.Action<T> set = null, float s = 4) where T : Component
 	{
-		if (!h)
-			h = Scene.Hero(Vector3.right * 50);
 		T z = null;
 		Engine.Build(() => { z = Scene.Box("z", Vector3.zero, Vector3.one * s, true, 2).AddComponent<T>(); set?.Invoke(z); });
+		if (!h)
+		{
+			Scene.Run(0);
+			h = Scene.Hero(Vector3.right * 50);
+		}
 		return z;
 	}
 
