@@ -166,7 +166,7 @@ public class MapCamera : MonoBehaviour
 			mapCameraCamera.aspect = 1.0f;
 		}
 
-		mapCameraCamera.cullingMask = (int)Utils.mapCullMask;
+		mapCameraCamera.cullingMask = Utils.mapCullMask;
 		mapCameraCamera.backgroundColor = new Color (0.0f, 0.0f, 0.0f, 0.5f);
 
 		Shader.SetGlobalColor (Shader.PropertyToID ("_MapColor"), 

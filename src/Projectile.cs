@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -51,7 +50,7 @@ public class Projectile : PausableMonoBehaviour
 		Utils.Instantiate(Resources.Load("Prefabs/Sounds/bombSound"), contactPoint, Quaternion.identity);
 		gameObject = (Utils.Instantiate(Resources.Load("Prefabs/Utils/SoundEcho"), contactPoint, Quaternion.identity) as GameObject);
 		gameObject.GetComponent<SoundEcho>().radius = 50f;
-		int mask = (int)Utils.guardMask | (int)Utils.playerMask | (int)Utils.bossMask | (int)Utils.projectileOnlyMask;
+		int mask = Utils.guardMask | Utils.playerMask | Utils.bossMask | Utils.projectileOnlyMask;
 		Collider[] hits = Physics.OverlapSphere(contactPoint, 5f, mask);
 		for (int i = 0; i < hits.Length; i++)
 		{
@@ -183,7 +182,7 @@ public class Projectile : PausableMonoBehaviour
 		if (t.CompareTag("Water"))
 		{
 			Utils.Instantiate(Resources.Load("Prefabs/Effects/waterRipples"), point, Quaternion.identity);
-			Utils.Instantiate(Resources.Load("Prefabs/Effects/waterSplash"), point, Quaternion.Euler(0f, (float)global::UnityEngine.Random.Range(0, 360), 0f));
+			Utils.Instantiate(Resources.Load("Prefabs/Effects/waterSplash"), point, Quaternion.Euler(0f, Random.Range(0, 360), 0f));
 			if (this.type == Projectile.ProjectileType.Bomb)
 			{
 				Utils.Instantiate("Prefabs/Effects/Particles/Water/hugeWaterSplashDroplets", point, Quaternion.identity);
@@ -314,7 +313,7 @@ public class Projectile : PausableMonoBehaviour
 		}
 		// Raycast length is twice the distance moved this step plus 0.2, and starts 0.2 behind the
 		// projectile, so fast shots cannot skip through thin colliders between steps.
-		float step = this.v0.magnitude * global::UnityEngine.Time.deltaTime;
+		float step = this.v0.magnitude * Time.deltaTime;
 		LayerMask layerMask = Utils.projectileTargetMask;
 		// Projectiles fired by a guard use a separate layer mask.
 		if (this.origin != null && Utils.GetGuard(this.origin))
@@ -332,7 +331,7 @@ public class Projectile : PausableMonoBehaviour
 		{
 			if (this.type == Projectile.ProjectileType.MagneticArrow)
 			{
-				this.distance += base.GetComponent<Rigidbody>().velocity.magnitude * global::UnityEngine.Time.deltaTime;
+				this.distance += base.GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime;
 				// Magnetic arrows fly straight with no gravity and simply vanish, with a small
 				// echo, once they pass range.
 				if (this.distance > this.range)
@@ -362,7 +361,7 @@ public class Projectile : PausableMonoBehaviour
 				// half.
 				float gravityRampDistance = 20f;
 				base.GetComponent<Rigidbody>().AddForce(Physics.gravity * Mathf.Clamp((this.distance - this.range) / gravityRampDistance, 0f, 1f));
-				this.distance += base.GetComponent<Rigidbody>().velocity.magnitude * global::UnityEngine.Time.deltaTime;
+				this.distance += base.GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime;
 			}
 		}
 	}
@@ -376,7 +375,7 @@ public class Projectile : PausableMonoBehaviour
 			return;
 		}
 		int layerBit = 1 << c.gameObject.layer;
-		if ((layerBit & (int)Utils.projectileTargetMask) != 0 && this.meshRenderers[0].enabled && (this.origin == null || !c.transform.IsChildOf(this.origin.transform)))
+		if ((layerBit & Utils.projectileTargetMask) != 0 && this.meshRenderers[0].enabled && (this.origin == null || !c.transform.IsChildOf(this.origin.transform)))
 		{
 			UnityEngine.Debug.Log("From trigger");
 			this.CheckCollision(base.transform.position, -base.transform.forward, c.transform);

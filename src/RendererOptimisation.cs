@@ -36,7 +36,7 @@ public class RendererOptimisation : MonoBehaviour
 	/// </summary>
 	private IEnumerator CheckOptim(int id)
 	{
-		yield return new WaitForSeconds((float)(id % 60) / 60f);
+		yield return new WaitForSeconds((id % 60) / 60f);
 		while (true)
 		{
 			if (MasterManager.mainCamera != null)

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class SoundEcho : MonoBehaviour
@@ -25,7 +24,7 @@ public class SoundEcho : MonoBehaviour
 	{
 		if (!this.isStep)
 		{
-			base.transform.localScale += Vector3.one * 25f * global::UnityEngine.Time.deltaTime;
+			base.transform.localScale += Vector3.one * 25f * Time.deltaTime;
 			// Transparency runs from 100 down to 0 as the scale reaches radius, growing 25 units
 			// per second, so a 50-radius echo lasts 2 seconds.
 			this.material.SetFloat("transparency", 100f - base.transform.localScale.x / this.radius * 100f);
@@ -36,7 +35,7 @@ public class SoundEcho : MonoBehaviour
 		}
 		else
 		{
-			base.transform.localScale += new Vector3(1f, 0f, 1f) * 4f * global::UnityEngine.Time.deltaTime;
+			base.transform.localScale += new Vector3(1f, 0f, 1f) * 4f * Time.deltaTime;
 			this.material.SetFloat("strength", (1f - base.transform.localScale.x / this.radius) * 0.05f);
 			if (base.transform.localScale.x >= this.radius)
 			{

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class SoundVariation : MonoBehaviour
@@ -17,8 +16,8 @@ public class SoundVariation : MonoBehaviour
         {
             // Pitch varies both ways around the initial value, but volume only downwards, so a
             // sound never plays louder than set.
-            base.GetComponent<AudioSource>().pitch = global::UnityEngine.Random.Range(this.initialPitch - this.pitchVariation, this.initialPitch + this.pitchVariation);
-            base.GetComponent<AudioSource>().volume = global::UnityEngine.Random.Range(this.initialVolume - this.volumeVariation, this.initialVolume);
+            base.GetComponent<AudioSource>().pitch = Random.Range(this.initialPitch - this.pitchVariation, this.initialPitch + this.pitchVariation);
+            base.GetComponent<AudioSource>().volume = Random.Range(this.initialVolume - this.volumeVariation, this.initialVolume);
         }
     }
 

@@ -120,7 +120,7 @@ public class Switch : Mechanics {
 			MasterManager.cutSceneManager.RegisterAnim(Utils.GetFullName(gameObject));
 			
 			// Moves the cutscene camera to the position and rotation of the in-game camera
-			if((bool)GetCamera()){
+			if(GetCamera()){
 				GameObject cutSceneCamera = MasterManager.cutSceneManager.GetCutsceneCamera(Utils.GetFullName(gameObject));
 				Utils.MoveAtCameraFrame(cutSceneCamera, GetCamera().transform);
 			}
@@ -144,7 +144,7 @@ public class Switch : Mechanics {
 			MasterManager.cutSceneManager.RegisterAnim(Utils.GetFullName(gameObject));
 			
 			// Moves the cutscene camera to the position and rotation of the in-game camera
-			if((bool)GetCamera()){
+			if(GetCamera()){
 				GameObject cutSceneCamera = MasterManager.cutSceneManager.GetCutsceneCamera(Utils.GetFullName(gameObject));
 				Utils.MoveAtCameraFrame(cutSceneCamera, GetCamera().transform);
 			}
@@ -162,7 +162,7 @@ public class Switch : Mechanics {
 	IEnumerator MagneticSwitchAnim(){
 			
 		// Moves the cutscene camera to the position and rotation of the in-game camera
-		if((bool)GetCamera()){
+		if(GetCamera()){
 			// Registers the animation in the cutscene manager
 			MasterManager.cutSceneManager.RegisterAnim(Utils.GetFullName(gameObject));
 			
@@ -191,7 +191,7 @@ public class Switch : Mechanics {
 	
 	IEnumerator DefaultCoroutine(){
 		// Without a camera nothing is registered, so nothing has to be removed.
-		if((bool)GetCamera()){
+		if(GetCamera()){
 			// Registers the animation in the cutscene manager
 			MasterManager.cutSceneManager.RegisterAnim(Utils.GetFullName(gameObject));
 			// Waits for the player dialog to be remove from the screen and the transition to be done

@@ -17,13 +17,13 @@ public class TimeIndependentParticles : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		this.lastTime = (double)global::UnityEngine.Time.realtimeSinceStartup;
+		this.lastTime = Time.realtimeSinceStartup;
 	}
 
 	private void Update()
 	{
-		float elapsed = global::UnityEngine.Time.realtimeSinceStartup - (float)this.lastTime;
+		float elapsed = Time.realtimeSinceStartup - (float)this.lastTime;
 		this.particle.Simulate(elapsed, true, false);
-		this.lastTime = (double)global::UnityEngine.Time.realtimeSinceStartup;
+		this.lastTime = Time.realtimeSinceStartup;
 	}
 }

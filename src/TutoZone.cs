@@ -9,7 +9,7 @@ public class TutoZone : MonoBehaviour
 	{
 		// Only the hero collider counts, and when inventoryKey is set the help appears only once
 		// that item is held; exit uses the same test so the help it set is cleared.
-		if ((bool)Utils.GetPlayer(other.gameObject) && other.name == "heroCollider" && (this.inventoryKey == string.Empty || SaveData.inventory.ContainsKey(this.inventoryKey)))
+		if (Utils.GetPlayer(other.gameObject) && other.name == "heroCollider" && (this.inventoryKey == string.Empty || SaveData.inventory.ContainsKey(this.inventoryKey)))
 		{
 			Debug.Log(Time.time + " tutoZone Enter " + Utils.GetFullName(other.gameObject));
 			NotificationManager.Get().SetHelp(this.tutoKey);
@@ -18,7 +18,7 @@ public class TutoZone : MonoBehaviour
 	
 	private void OnTriggerExit(Collider other)
 	{
-		if ((bool)Utils.GetPlayer(other.gameObject) && other.name == "heroCollider" && (this.inventoryKey == string.Empty || SaveData.inventory.ContainsKey(this.inventoryKey)))
+		if (Utils.GetPlayer(other.gameObject) && other.name == "heroCollider" && (this.inventoryKey == string.Empty || SaveData.inventory.ContainsKey(this.inventoryKey)))
 		{
 			Debug.Log(Time.time + " tutoZone Exit " + Utils.GetFullName(other.gameObject));
 			NotificationManager.Get().ClearHelp();

@@ -46,7 +46,7 @@ public class WaterLevel : Mechanics {
 		float diff = Mathf.Abs((transform.position - inputs[state].transform.position).y);
 		// Differences of 0.05 or less are treated as already at level, with no cutscene.
 		if(diff > 0.05f){
-			if((bool)GetCamera()){
+			if(GetCamera()){
 				// Registers the animation in the cutscene manager
 				MasterManager.cutSceneManager.RegisterAnim(Utils.GetFullName(gameObject));
 				
@@ -70,7 +70,7 @@ public class WaterLevel : Mechanics {
 			}
 			
 			
-			if((bool)GetCamera()){
+			if(GetCamera()){
 				yield return new WaitForSeconds(1);
 				MasterManager.cutSceneManager.RemoveAnim(Utils.GetFullName(gameObject));
 				MasterManager.cutSceneManager.RemoveCutsceneCamera(Utils.GetFullName(gameObject));

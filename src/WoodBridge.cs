@@ -29,7 +29,7 @@ public class WoodBridge : Mechanics {
 			MasterManager.cutSceneManager.RegisterAnim(Utils.GetFullName(gameObject));
 			
 			// Moves the cutscene camera to the position and rotation of the in-game camera
-			if((bool)GetCamera()){
+			if(GetCamera()){
 				GameObject cutSceneCamera = MasterManager.cutSceneManager.GetCutsceneCamera(Utils.GetFullName(gameObject));
 				Utils.MoveAtCameraFrame(cutSceneCamera, GetCamera().transform);
 			}
