@@ -18,13 +18,11 @@ public class AlarmSwitch : Mechanics {
 	
 	protected override void ManageAnimations (string origin) {
 		
-		Color lastColor;
 		Color newColor = new Color(0.75f, 0.25f, 0.25f, 0.25f);
 		if(state == 1){
 			newColor = new Color(0.25f, 0.75f, 0.25f, 0.25f);
 		}
 		if(renderer != null){
-			lastColor = renderer.material.color;
 			renderer.material.color = newColor;
 		}
 	}

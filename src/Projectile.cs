@@ -45,16 +45,14 @@ public class Projectile : PausableMonoBehaviour
 	public static void Boom(Vector3 contactPoint, Vector3 position)
 	{
 		MasterManager.mainCameraControl.SetBuzz(0.2f * Utils.PowerFromDistanceToCam(30f, position), 2f);
-		GameObject gameObject = Utils.Instantiate(Resources.Load("Prefabs/Effects/Particles/Smoke/bombSmoke"), contactPoint, Quaternion.identity) as GameObject;
+		Utils.Instantiate(Resources.Load("Prefabs/Effects/Particles/Smoke/bombSmoke"), contactPoint, Quaternion.identity);
 		Utils.Instantiate(Resources.Load("Prefabs/Effects/Particles/Explosion/explosionBurst"), contactPoint, Quaternion.identity);
 		Utils.Instantiate(Resources.Load("Prefabs/Sounds/bombSound"), contactPoint, Quaternion.identity);
-		gameObject = (Utils.Instantiate(Resources.Load("Prefabs/Utils/SoundEcho"), contactPoint, Quaternion.identity) as GameObject);
+		GameObject gameObject = Utils.Instantiate(Resources.Load("Prefabs/Utils/SoundEcho"), contactPoint, Quaternion.identity) as GameObject;
 		gameObject.GetComponent<SoundEcho>().radius = 50f;
 		int mask = Utils.guardMask | Utils.playerMask | Utils.bossMask | Utils.projectileOnlyMask;
-		Collider[] hits = Physics.OverlapSphere(contactPoint, 5f, mask);
-		for (int i = 0; i < hits.Length; i++)
+		foreach (Collider collider in Physics.OverlapSphere(contactPoint, 5f, mask))
 		{
-			Collider collider = hits[i];
 			// Guards take 5 damage and the player takes 1, each pushed 15 units away from the bomb
 			// position rather than from the contact point.
 			if (collider.GetComponent<Ia>())
@@ -86,10 +84,8 @@ public class Projectile : PausableMonoBehaviour
 		}
 		// Switches are found by tag and distance instead of the overlap sphere, so they fire
 		// whatever layer they are on.
-		GameObject[] switches = GameObject.FindGameObjectsWithTag("Switch");
-		for (int i = 0; i < switches.Length; i++)
+		foreach (GameObject switchObject in GameObject.FindGameObjectsWithTag("Switch"))
 		{
-			GameObject switchObject = switches[i];
 			if (Vector3.Distance(contactPoint, switchObject.transform.position) < 5f)
 			{
 				BombSwitch bombSwitch = switchObject.GetComponent<BombSwitch>();
@@ -113,22 +109,16 @@ public class Projectile : PausableMonoBehaviour
 		{
 			// Hiding renderers and disabling colliders marks the projectile as spent: FixedUpdate
 			// and the trigger check both test meshRenderers[0].enabled, so it cannot hit twice.
-			MeshRenderer[] renderers = this.meshRenderers;
-			for (int i = 0; i < renderers.Length; i++)
+			foreach (MeshRenderer meshRenderer in this.meshRenderers)
 			{
-				MeshRenderer meshRenderer = renderers[i];
 				meshRenderer.enabled = false;
 			}
-			ParticleSystem[] particleSystems = base.GetComponentsInChildren<ParticleSystem>();
-			for (int j = 0; j < particleSystems.Length; j++)
+			foreach (ParticleSystem particleSystem in base.GetComponentsInChildren<ParticleSystem>())
 			{
-				ParticleSystem particleSystem = particleSystems[j];
 				particleSystem.enableEmission = false;
 			}
-			Collider[] colliders = base.GetComponentsInChildren<Collider>();
-			for (int k = 0; k < colliders.Length; k++)
+			foreach (Collider collider in base.GetComponentsInChildren<Collider>())
 			{
-				Collider collider = colliders[k];
 				collider.enabled = false;
 			}
 			base.GetComponent<Rigidbody>().velocity = Vector3.zero;
@@ -336,16 +326,12 @@ public class Projectile : PausableMonoBehaviour
 				// echo, once they pass range.
 				if (this.distance > this.range)
 				{
-					MeshRenderer[] renderers = this.meshRenderers;
-					for (int i = 0; i < renderers.Length; i++)
+					foreach (MeshRenderer meshRenderer in this.meshRenderers)
 					{
-						MeshRenderer meshRenderer = renderers[i];
 						meshRenderer.enabled = false;
 					}
-					ParticleSystem[] particleSystems = base.GetComponentsInChildren<ParticleSystem>();
-					for (int j = 0; j < particleSystems.Length; j++)
+					foreach (ParticleSystem particleSystem in base.GetComponentsInChildren<ParticleSystem>())
 					{
-						ParticleSystem particleSystem = particleSystems[j];
 						particleSystem.enableEmission = false;
 					}
 					UnityEngine.Object.DestroyObject(base.gameObject, 10f);
@@ -390,10 +376,8 @@ public class Projectile : PausableMonoBehaviour
 		{
 			return;
 		}
-		MeshRenderer[] renderers = this.meshRenderers;
-		for (int i = 0; i < renderers.Length; i++)
+		foreach (MeshRenderer meshRenderer in this.meshRenderers)
 		{
-			MeshRenderer meshRenderer = renderers[i];
 			if (meshRenderer != null)
 			{
 				meshRenderer.enabled = false;

@@ -46,10 +46,10 @@ public class SoundEcho : MonoBehaviour
 
 	private void OnTriggerEnter(Collider c)
 	{
-		GameObject gameObject;
-		if (gameObject = Utils.GetGuard(c.gameObject))
+		GameObject guard;
+		if (guard = Utils.GetGuard(c.gameObject))
 		{
-			Ia guardAi = gameObject.GetComponent<Ia>();
+			Ia guardAi = guard.GetComponent<Ia>();
 			// Only idle or already wondering guards investigate; guards in any other state ignore
 			// the sound.
 			if (guardAi.GetState() == Ia.State.Idle || guardAi.GetState() == Ia.State.Wonder)
