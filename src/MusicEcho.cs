@@ -25,10 +25,10 @@ public class MusicEcho : MonoBehaviour
 	void
 	OnTriggerEnter(Collider c)
 	{
-		GameObject godGard = Utils.GetGuard (c.gameObject);
-		if (godGard)
+		GameObject guard = Utils.GetGuard (c.gameObject);
+		if (guard)
 		{
-			Ia	script = godGard.GetComponent<Ia> ();
+			Ia	script = guard.GetComponent<Ia> ();
 			// Only free guards are put to sleep, and only by echoes of type "sleep".
 			if (script.GetState() == Ia.State.Free && type == "sleep")
 				script.SetSleepState (Vector3.zero);

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class RendererOptimisation : MonoBehaviour
 {
-	private MeshRenderer sr;
+	private MeshRenderer meshRenderer;
 	
 	private ParticleSystem ps;
 	
@@ -25,7 +25,7 @@ public class RendererOptimisation : MonoBehaviour
 
 	private void Start()
 	{
-		this.sr = base.GetComponentInChildren<MeshRenderer>();
+		this.meshRenderer = base.GetComponentInChildren<MeshRenderer>();
 		this.ps = base.GetComponentInChildren<ParticleSystem>();
 		this.l = base.GetComponentInChildren<Light>();
 	}
@@ -47,13 +47,13 @@ public class RendererOptimisation : MonoBehaviour
 					// On the link-menu map screen meshes are always shown regardless of camera
 					// distance.
 					bool isMap = GameManager.GetGameState() == GameManager.GameState.LinkMenu && GameManager.GetInGameState() == GameManager.InGameState.LinkMenu && SaveData.menu.linkCurrentMenu == MenuSaveData.Menu.Map;
-					if (this.sr.enabled && dist > this.renderDistance && !isMap)
+					if (this.meshRenderer.enabled && dist > this.renderDistance && !isMap)
 					{
-						this.sr.enabled = false;
+						this.meshRenderer.enabled = false;
 					}
-					else if ((!this.sr.enabled && dist <= this.renderDistance) || isMap)
+					else if ((!this.meshRenderer.enabled && dist <= this.renderDistance) || isMap)
 					{
-						this.sr.enabled = true;
+						this.meshRenderer.enabled = true;
 					}
 				}
 				if (this.optimizeParticleSystem)

@@ -7,7 +7,7 @@ public class WeightSwitch : Mechanics {
 	/// Never assigned, so it stays 0 and a pressed plate triggers on the first step with weight.
 	/// </summary>
 	private float delay;
-	private float d;
+	private float elapsed;
 	private String defaultAnim = string.Empty;
 	
 	private float delayUp = 2f;
@@ -43,25 +43,25 @@ public class WeightSwitch : Mechanics {
 		
 		if(nbBodies > 0){
 			if(state == 0){
-				d+=Time.deltaTime;
-				if(d>=delay){
+				elapsed+=Time.deltaTime;
+				if(elapsed>=delay){
 					Trigger(1);
-					d = 0f;
+					elapsed = 0f;
 				}
 			}else{
-				d = 0f;
+				elapsed = 0f;
 			}
 		}else{
 			// With no bodies, the plate rises only after delayUp seconds of being empty; weight
 			// returning in between resets the timer.
 			if(state == 1){
-				d+=Time.deltaTime;
-				if(d>=delayUp){
+				elapsed+=Time.deltaTime;
+				if(elapsed>=delayUp){
 					Trigger(-1);
-					d = 0f;
+					elapsed = 0f;
 				}
 			}else{
-				d = 0f;
+				elapsed = 0f;
 			}
 		}
 		// OnTriggerStay runs before the next FixedUpdate, so bodies are recounted from zero each
