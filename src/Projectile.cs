@@ -134,8 +134,6 @@ public class Projectile : PausableMonoBehaviour
 		if (parentSwitch != null)
 		{
 			UnityEngine.Debug.Log("!Switch!");
-			// The switch is looked up again from t itself, so a Switch on the hit object counts.
-			parentSwitch = t.GetComponentInParent<Switch>();
 			if (parentSwitch.triggerType == Switch.TriggerType.Normal || parentSwitch.triggerType == Switch.TriggerType.LeverArm)
 			{
 				// Plain switches and lever arms only react to a projectile when they need no key.
